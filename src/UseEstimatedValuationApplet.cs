@@ -161,6 +161,7 @@ namespace Welririx.CDR.Use
 				}
 			}
 
+			result = InitView();
 			return result;
 		}
 

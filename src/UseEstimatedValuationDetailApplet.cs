@@ -71,7 +71,7 @@ namespace Welririx.CDR.Use
 		/// objKey must be a boxed int or the cast throws; in Add mode the parent passes 1, which
 		/// skips the load and leaves the new component empty.
 		/// </summary>
-		public Result InitView(object objKey, object objEstKey, object objMode)
+		public Result InitView(bool bModal, object objKey, object objEstKey, object objMode)
 		{
 			Result res = Result.Success;
 
