@@ -2,6 +2,7 @@
 <html>
 <body>
 <form runat="server">
+<h2>Use application</h2>
 <p><wx:Label id="lbEstimate" runat="server" /></p>
 <p>Application type <wx:EditBox id="EBApplicationType" runat="server" Bind="UseApplication.ApplicationType.ApplicationType" ReadOnly="true" /></p>
 <wx:Grid id="gdValuations" runat="server" Bind="UseApplication.Valuations">

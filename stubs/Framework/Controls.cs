@@ -86,7 +86,7 @@ namespace Welririx.UI.Web.Controls
                     m_Frame.Texts[control.UniqueID] = ((ITextControl)control).Text;
             }
 
-            string html = "<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>";
+            string html = string.IsNullOrEmpty(HeaderTitle) ? "" : "<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>";
             foreach (string message in Applet.Messages)
                 html += "<p class=\"message\">" + HttpUtility.HtmlEncode(message) + "</p>";
             Applet.Messages.Clear();
@@ -226,11 +226,12 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
+    /// <summary>A box for text of several lines.</summary>
     public class HTMLComments : EditBox
     {
-        public HTMLComments()
+        protected override void Render(HtmlTextWriter writer)
         {
-            TextMode = TextBoxMode.MultiLine;
+            writer.Write("<textarea name=\"" + UniqueID + "\" id=\"" + ClientID + "\" rows=\"3\" cols=\"60\">" + HttpUtility.HtmlEncode(Text) + "</textarea>");
         }
     }
 
