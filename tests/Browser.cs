@@ -37,6 +37,7 @@ namespace Welririx.Tests
                         Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(app, name)));
                         File.Copy(file, Path.Combine(app, name));
                     }
+                    AppDomain.CurrentDomain.DomainUnload += delegate { Directory.Delete(app, true); };
                     s_Host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", app);
                 }
                 return s_Host;

@@ -169,6 +169,16 @@ namespace Welririx.UI.Web.Controls
             return all;
         }
 
+        internal static List<T> Children<T>(Control parent) where T : Control
+        {
+            List<T> children = new List<T>();
+            foreach (Control control in parent.Controls)
+            {
+                if (control is T)
+                    children.Add((T)control);
+            }
+            return children;
+        }
     }
 
     internal static class ActionButton
@@ -321,16 +331,7 @@ namespace Welririx.UI.Web.Controls
     {
         public List<Label> Labels
         {
-            get
-            {
-                List<Label> labels = new List<Label>();
-                foreach (Control control in Controls)
-                {
-                    if (control is Label)
-                        labels.Add((Label)control);
-                }
-                return labels;
-            }
+            get { return Welririx.UI.Web.Controls.Page.Children<Label>(this); }
         }
     }
 
@@ -373,16 +374,7 @@ namespace Welririx.UI.Web.Controls
 
         internal List<GridColumn> Columns
         {
-            get
-            {
-                List<GridColumn> columns = new List<GridColumn>();
-                foreach (Control control in Controls)
-                {
-                    if (control is GridColumn)
-                        columns.Add((GridColumn)control);
-                }
-                return columns;
-            }
+            get { return Welririx.UI.Web.Controls.Page.Children<GridColumn>(this); }
         }
 
         protected override void Render(HtmlTextWriter writer)
