@@ -110,7 +110,7 @@ namespace Welririx.Tests
 
         public int RowCount
         {
-            get { return Regex.Matches(Html, "<tr><td>").Count; }
+            get { return Regex.Matches(Html, "<tr><td").Count; }
         }
 
         /// <summary>Posts the form as shown, with fields ("name=value") changed or, as "name", left out.</summary>

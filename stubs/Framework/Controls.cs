@@ -395,7 +395,7 @@ namespace Welririx.UI.Web.Controls
                 }
             }
 
-            writer.Write("<table id=\"" + UniqueID + "\" border=\"1\"><tr><th></th>");
+            writer.Write("<table id=\"" + UniqueID + "\" border=\"1\"><tr>" + (Selectable ? "<th></th>" : ""));
             foreach (GridColumn column in state.Columns)
             {
                 if (column.Visible)
@@ -406,7 +406,7 @@ namespace Welririx.UI.Web.Controls
             {
                 GridState.GridRow row = state.Rows[i];
                 object key = row.Cells[0].Value;
-                writer.Write("<tr><td>" + (Selectable ? "<input type=\"checkbox\" name=\"" + UniqueID + "$sel\" value=\"" + i + "\"/>" : "") + "</td>");
+                writer.Write("<tr>" + (Selectable ? "<td><input type=\"checkbox\" name=\"" + UniqueID + "$sel\" value=\"" + i + "\"/></td>" : ""));
                 foreach (GridState.GridCell cell in row.Cells)
                 {
                     if (cell.Column.Visible)
