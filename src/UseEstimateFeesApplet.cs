@@ -66,7 +66,6 @@ namespace Welririx.CDR.Use
             if (res.IsSuccess)
             {
                 IUseApplication use = (IUseApplication)CompList.GetByID(m_Use);
-                use.AutoLoad = false;
 
                 // The key comes from InitView's object argument, so it must be a boxed int or this
                 // cast throws.
@@ -74,6 +73,7 @@ namespace Welririx.CDR.Use
 
                 if (use != null)
                 {
+                    use.AutoLoad = false;
                     // Keys of 1 or less mean no estimate, and the fee box stays untouched.
                     if (nEstValuKey > 1)
                     {
@@ -122,9 +122,9 @@ namespace Welririx.CDR.Use
 
                             estValu.EstimatedValuationKey = nEstValuKey;
 
-                            // Replaces the accumulated result, so a failed detail load is no
-                            // longer reported once fees are estimated.
-                            res = use.EstimateFees(estValu, true);
+                            // Added to the accumulated result, so a failed detail load is still
+                            // reported and no fee total is shown.
+                            res += use.EstimateFees(estValu, true);
 
                             if (res.IsSuccess && !res.IsNoDataFound)
                             {

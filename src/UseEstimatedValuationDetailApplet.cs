@@ -273,10 +273,6 @@ namespace Welririx.CDR.Use
 					objEstimatedValuationDetail.CalculatedValuation = 0.0m;
 				}
 			}
-			else
-			{
-				objEstimatedValuationDetail.CalculatedValuation = 0.0m;
-			}
 
 			return res;
 		}

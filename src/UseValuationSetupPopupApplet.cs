@@ -40,7 +40,7 @@ namespace Welririx.CDR.Use
                 wheres = new DBOperativeCollection();
             else if(wheres.Count>0 && wheres[0].Value != null && wheres[0].Value.ToString().Length == 0)
                 wheres.RemoveAt(0);
-            else if (wheres.Count>0)
+            if (wheres.Count>0)
             {
                 for (int i = 0; i < wheres.Count; i++)
                 {
