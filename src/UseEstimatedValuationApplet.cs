@@ -189,8 +189,8 @@ namespace Welririx.CDR.Use
 
                         if (cEstimatedValuation != null)
                         {
-							Label label1 = null;
-							Label label2 = null;
+							Label lbName = null;
+							Label lbPrefix = null;
 							TextTemplate ttTitle = (TextTemplate)FindControl("ttTitle");
 							if(ttTitle != null)
 							{
@@ -198,15 +198,15 @@ namespace Welririx.CDR.Use
 								// Labels[1] holds the estimate name. If the template has fewer
 								// than two labels, these indexers throw rather than leaving the
 								// labels null.
-								label2 = ttTitle.Labels[0];
-								label1 = ttTitle.Labels[1];
+								lbPrefix = ttTitle.Labels[0];
+								lbName = ttTitle.Labels[1];
 							}
 
-							if(label1 != null &&  label2 != null)
+							if(lbName != null &&  lbPrefix != null)
 							{
-                                label2.Text = "Successfully added job estimation #" + cEstimatedValuation.EstimatedValuationKey + " for ";
+                                lbPrefix.Text = "Successfully added job estimation #" + cEstimatedValuation.EstimatedValuationKey + " for ";
 
-                                label1.Text = cEstimatedValuation.Name;
+                                lbName.Text = cEstimatedValuation.Name;
 							}
 							else
 							{
@@ -273,9 +273,9 @@ namespace Welririx.CDR.Use
 			try
 			{
 				IEstimatedValuation cvalEval = (IEstimatedValuation)this.CompList.GetByID(m_EstimatedValuation);
-                IEstimatedValuationDetail cEstimatedValuaitonDetail = (IEstimatedValuationDetail)this.CompList.GetByID(m_EstimatedValuationDetail);
+                IEstimatedValuationDetail cEstimatedValuationDetail = (IEstimatedValuationDetail)this.CompList.GetByID(m_EstimatedValuationDetail);
 
-                if (cEstimatedValuaitonDetail != null && cvalEval != null)
+                if (cEstimatedValuationDetail != null && cvalEval != null)
 				{
 					// Two storage modes. A saved estimate (IsLoaded) edits details through the
 					// database by key. An unsaved one searches its in-memory collection for the
@@ -284,8 +284,8 @@ namespace Welririx.CDR.Use
 					{
 					    // key must be a boxed int, or this cast throws; the catch then shows an
 					    // error box.
-					    cEstimatedValuaitonDetail.EstimatedValuationDetailKey = (int)key;
-						result = cEstimatedValuaitonDetail.LoadByKey();
+					    cEstimatedValuationDetail.EstimatedValuationDetailKey = (int)key;
+						result = cEstimatedValuationDetail.LoadByKey();
 					}
 					else
 					{
@@ -296,7 +296,7 @@ namespace Welririx.CDR.Use
 							// whatever the shared component already held.
 							if(cvalDetails != null && cvalDetails.EstimatedValuationDetailKey == (int)key)
 							{
-								result = cEstimatedValuaitonDetail.CopyFrom(cvalDetails);
+								result = cEstimatedValuationDetail.CopyFrom(cvalDetails);
 								break;
 							}
 						}
@@ -554,8 +554,8 @@ namespace Welririx.CDR.Use
 			{
 				GridState gridState = val[0] as GridState;
 
-                IEstimatedValuationDetail cEst = (IEstimatedValuationDetail)this.CompList.GetByID(m_EstimatedValuationDetail);
-				if(cEst != null)
+                IEstimatedValuationDetail cvalDetail = (IEstimatedValuationDetail)this.CompList.GetByID(m_EstimatedValuationDetail);
+				if(cvalDetail != null)
 				{
 					if(gridState.SelectedRows.Count > 0)
 					{
@@ -572,8 +572,8 @@ namespace Welririx.CDR.Use
 									// elsewhere in this applet.
 									if(key > 1)
 									{
-										cEst.ValuationSetup.ValuationSetupKey = key;
-										cEst.ValuationSetup.LoadByKey();
+										cvalDetail.ValuationSetup.ValuationSetupKey = key;
+										cvalDetail.ValuationSetup.LoadByKey();
 									}
 								}
 							}

@@ -51,12 +51,12 @@ namespace Welririx.CDR.Use
         /// </summary>
         protected override Result InitialLoad()
         {
-            Result certifyResults = Result.Success;
+            Result res = Result.Success;
 
             try
             {
-                certifyResults = base.InitialLoad();
-                if (certifyResults.IsSuccess)
+                res = base.InitialLoad();
+                if (res.IsSuccess)
                 {
                     string currentPage = (string)GetStateValue("CurrentPage");
                     // Compares exact text, so the page name must match the one saved in
@@ -81,7 +81,7 @@ namespace Welririx.CDR.Use
                 OpenErrorBox(ex);
             }
 
-            return certifyResults;
+            return res;
         }
 
         /// <summary>

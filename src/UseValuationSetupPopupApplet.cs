@@ -48,20 +48,20 @@ namespace Welririx.CDR.Use
                     // an IDOperativeByCommonID.
                     if (wheres[i].Value.ToString().Length>0)
                     {
-                        IDOperativeByCommonID iii = wheres[i] as IDOperativeByCommonID;
-                        if (iii.QualifiedCommonID.CompareTo("ValuationUseGroup.Code") == 0)
+                        IDOperativeByCommonID operative = wheres[i] as IDOperativeByCommonID;
+                        if (operative.QualifiedCommonID.CompareTo("ValuationUseGroup.Code") == 0)
                         {
-                            iii.QualifiedCommonID = "ValuationSetup.UseGroup.Code";
+                            operative.QualifiedCommonID = "ValuationSetup.UseGroup.Code";
                         }
 
-                        if (iii.QualifiedCommonID.CompareTo("ConstructionType.Code") == 0)
+                        if (operative.QualifiedCommonID.CompareTo("ConstructionType.Code") == 0)
                         {
-                            iii.QualifiedCommonID = "ValuationSetup.ConstructionType.Code";
+                            operative.QualifiedCommonID = "ValuationSetup.ConstructionType.Code";
                         }
 
-                        if (iii.QualifiedCommonID.CompareTo("ValuationModifier.Code") == 0)
+                        if (operative.QualifiedCommonID.CompareTo("ValuationModifier.Code") == 0)
                         {
-                            iii.QualifiedCommonID = "ValuationSetup.ValuationModifier.Code";
+                            operative.QualifiedCommonID = "ValuationSetup.ValuationModifier.Code";
                         }
                     }
                 }
