@@ -82,7 +82,7 @@ namespace Welririx.CDR.Use
 					IEstimatedValuation cEstimatedValuation = (IEstimatedValuation)ServerApplication.NewComponent("Welririx.CDR.Use.EstimatedValuation", null, this.CurrentUser);
 					if (cEstimatedValuation != null)
 					{
-						this.CompList.Add((IComponent)cEstimatedValuation, m_EstimatedValuation);
+						this.CompList.Add(cEstimatedValuation, m_EstimatedValuation);
 					}
 				}
 
@@ -92,7 +92,7 @@ namespace Welririx.CDR.Use
                     IEstimatedValuationDetail cEstimatedValuationDetail = (IEstimatedValuationDetail)ServerApplication.NewComponent("Welririx.CDR.Use.EstimatedValuationDetail", null, this.CurrentUser);
                     if (cEstimatedValuationDetail != null)
                     {
-                        this.CompList.Add((IComponent)cEstimatedValuationDetail, m_EstimatedValuationDetail);
+                        this.CompList.Add(cEstimatedValuationDetail, m_EstimatedValuationDetail);
                     }
                 }
 
@@ -105,7 +105,7 @@ namespace Welririx.CDR.Use
 					if(cUse != null)
 					{
 						cUse.AutoLoad = false;
-						this.CompList.Add((IComponent)cUse, m_Use);
+						this.CompList.Add(cUse, m_Use);
 					}
 				}
 			}
@@ -467,8 +467,8 @@ namespace Welririx.CDR.Use
                 // Totals are rebuilt from zero each time, so repeated calls never add the same
                 // detail twice. Example: details worth 100 and 250, where only the first uses
                 // square footage with area 40, give CalculatedValuation 350 and UseArea 40.
-                cvalEst.CalculatedValuation = (decimal)0.0;
-                cvalEst.UseArea = (double)0;
+                cvalEst.CalculatedValuation = 0m;
+                cvalEst.UseArea = 0.0;
                 foreach (IEstimatedValuationDetail cvalDetail in cvalEst.EstimatedValuationDetails)
                 {
                     cvalEst.CalculatedValuation += cvalDetail.CalculatedValuation;
@@ -635,7 +635,7 @@ namespace Welririx.CDR.Use
                 IEstimatedValuationDetail cvalDetail = (IEstimatedValuationDetail)this.CompList.GetByID(m_EstimatedValuationDetail);
 				if(cvalDetail != null)
 				{
-                    cvalDetail.CalculatedValuation = (decimal)0.0;
+                    cvalDetail.CalculatedValuation = 0m;
 				}
 			}
 			else
@@ -658,20 +658,20 @@ namespace Welririx.CDR.Use
 				// 198000. Setups that do not use square footage give 0.
 				if(cvalDetail.ValuationSetup.UseSquareFootage)
 				{
-					cvalDetail.CalculatedValuation =  ((decimal)cvalDetail.ValuationSetup.Multiplier * 
+					cvalDetail.CalculatedValuation =  (cvalDetail.ValuationSetup.Multiplier * 
                                                         (decimal)cvalDetail.UseArea * 
-                                                        (decimal)cvalDetail.ValuationSetup.ValuationModifier.ValuationModifier);
+                                                        cvalDetail.ValuationSetup.ValuationModifier.ValuationModifier);
 				}
 				else
 				{
-                    cvalDetail.CalculatedValuation = (decimal)0.0;
+                    cvalDetail.CalculatedValuation = 0m;
 				}
 			}
 			else
 			{
                 // This branch is only reached when cvalDetail is null, and the assignment then
                 // throws a NullReferenceException.
-                cvalDetail.CalculatedValuation = (decimal)0.0;
+                cvalDetail.CalculatedValuation = 0m;
 			}
 
 			return result;

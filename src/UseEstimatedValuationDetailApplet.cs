@@ -264,9 +264,9 @@ namespace Welririx.CDR.Use
 				if (objEstimatedValuationDetail.ValuationSetup.UseSquareFootage == true)
 				{
 					objEstimatedValuationDetail.CalculatedValuation = 
-								((decimal)objEstimatedValuationDetail.ValuationSetup.Multiplier 
+								(objEstimatedValuationDetail.ValuationSetup.Multiplier 
 								* (decimal)objEstimatedValuationDetail.UseArea 
-								* (decimal)objEstimatedValuationDetail.ValuationSetup.ValuationModifier.ValuationModifier);
+								* objEstimatedValuationDetail.ValuationSetup.ValuationModifier.ValuationModifier);
 				}
 				else
 				{

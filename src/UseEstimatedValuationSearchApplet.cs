@@ -198,7 +198,7 @@ namespace Welririx.CDR.Use
                             {
                                 // Finds the cell bound to the key column. int.Parse throws on an
                                 // empty or non-numeric cell value.
-                                if (((System.Web.UI.Control)grCell.Column).ID != null && grCell.Column.Bind.CompareTo("EstimatedValuation.EstimatedValuationKey") == 0)
+                                if (grCell.Column.ID != null && grCell.Column.Bind.CompareTo("EstimatedValuation.EstimatedValuationKey") == 0)
                                 {
                                     nRet = int.Parse(grCell.Value.ToString());
                                     break;
