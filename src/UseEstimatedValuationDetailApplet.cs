@@ -195,12 +195,12 @@ namespace Welririx.CDR.Use
 		{
 			if (val != null && val.Length > 0 && val[0] is GridState)
 			{
-				GridState gridRows = val[0] as GridState;
+				GridState gridState = val[0] as GridState;
 
 				IEstimatedValuationDetail objEstimatedValuationDetail = (IEstimatedValuationDetail)CompList.GetByID(m_EstimatedValuationDetail);
-				if (objEstimatedValuationDetail != null && gridRows.SelectedRows.Count > 0)
+				if (objEstimatedValuationDetail != null && gridState.SelectedRows.Count > 0)
 				{
-					foreach (GridState.GridRow row in gridRows.SelectedRows)
+					foreach (GridState.GridRow row in gridState.SelectedRows)
 					{
 						foreach (GridState.GridCell cell in row.Cells)
 						{

@@ -249,16 +249,16 @@ namespace Welririx.CDR.Use
 			return res;
 		}
 		/// <summary>
-		/// keys[0], when given, must be a bool; true refreshes the grid first. The totals are
+		/// val[0], when given, must be a bool; true refreshes the grid first. The totals are
 		/// always rebuilt and saved.
 		/// </summary>
-		public Result LoadEstimatedValuationDetail(params object[] keys)
+		public Result LoadEstimatedValuationDetail(params object[] val)
 		{
 			Result res = Result.Success;
 
-			if (keys.Length > 0)
+			if (val.Length > 0)
 			{
-				bool boolRefreshGrid = (bool) keys[0];
+				bool boolRefreshGrid = (bool) val[0];
 				if (boolRefreshGrid)
 				{
 					GridState grdGrid = (GridState)GetControlValueContaining("GDUseEstimatedValuation0");

@@ -85,10 +85,10 @@ namespace Welririx.CDR.Use
             if (ret.IsSuccess)
             {
                 // Check the value of a state value
-                object key = GetStateValue("CurrentPage");
-                if (key != null && key is string)
+                object page = GetStateValue("CurrentPage");
+                if (page != null && page is string)
                 {
-                    string currentPage = (string)key;
+                    string currentPage = (string)page;
                     if (currentPage.CompareTo("UseValuationSetup.aspx") == 0)
                     {
                         ret = LoadValuationSetup(false);
