@@ -588,15 +588,11 @@ namespace Welririx.CDR.Use
 		private bool IsValuationSetupInfoValid()
 		{
 			bool validLookUp = false;
-			string useId = "";
-			string consId = "";
-			string modId = "";
-
 			// The three codes come from the dialog's edit boxes. All three have to match a single
 			// setup record for the lookup to succeed.
-			useId = Converter.CastToString(GetControlValue(GetDecoratedName("EBUseGroup")));
-			consId = Converter.CastToString(GetControlValue(GetDecoratedName("EBConstructionType")));
-			modId = Converter.CastToString(GetControlValue(GetDecoratedName("ebModifier")));
+			string useId = Converter.CastToString(GetControlValue(GetDecoratedName("EBUseGroup")));
+			string consId = Converter.CastToString(GetControlValue(GetDecoratedName("EBConstructionType")));
+			string modId = Converter.CastToString(GetControlValue(GetDecoratedName("ebModifier")));
 
 			// test against a fake valuation setup compponent so we don't get a load error
 			IValuationSetup cVal = (IValuationSetup)Welririx.Core.ServerApplication.NewComponent("Welririx.CDR.ValuationSetup", null, this.CurrentUser);
@@ -868,8 +864,7 @@ namespace Welririx.CDR.Use
                 // Show fees automatically, the user will see them as he/she clicks on 'View Job Estimation' in the task area
                 if (result.IsSuccess && !result.IsNoDataFound)
                 {
-					totalFees = 0.0m;
-					foreach (IFee pFeeIter in (cUse.Application).Fees)
+					foreach (IFee pFeeIter in cUse.Application.Fees)
 					{
 						totalFees += pFeeIter.TotalAmount;
 					}

@@ -81,8 +81,7 @@ namespace Welririx.CDR.Use
 				SaveStateValue("EstimatedValuationKey", objEstKey);
 
 				int nKey = (int)objKey;
-				string sMode = "";
-				sMode = objMode.ToString();
+				string sMode = objMode.ToString();
 
 				// Only an existing key (above 1) in Update mode loads from storage; any other mode
 				// opens the window with the defaults.
@@ -286,12 +285,9 @@ namespace Welririx.CDR.Use
 		{
 			bool bValid = false;
 
-			string sUseGroup = "";
-			string sConstructionType = "";
-			string sModifier = "";
-			sUseGroup = Converter.CastToString(GetControlValue(GetDecoratedName("EBUseGroup")));
-			sConstructionType = Converter.CastToString(GetControlValue(GetDecoratedName("EBConstructionType")));
-			sModifier = Converter.CastToString(GetControlValue(GetDecoratedName("ebModifier")));
+			string sUseGroup = Converter.CastToString(GetControlValue(GetDecoratedName("EBUseGroup")));
+			string sConstructionType = Converter.CastToString(GetControlValue(GetDecoratedName("EBConstructionType")));
+			string sModifier = Converter.CastToString(GetControlValue(GetDecoratedName("ebModifier")));
 
 			IValuationSetup valSetupNew = (IValuationSetup)ServerApplication.NewComponent("Welririx.CDR.ValuationSetup", null, CurrentUser);
 			if (valSetupNew != null)

@@ -81,8 +81,6 @@ namespace Welririx.CDR.Use
 
 		protected override Result InitialLoad()
 		{
-			Result res = Result.Success;
-
 			return base.InitialLoad();
 		}
 

@@ -70,8 +70,7 @@ namespace Welririx.CDR.Use
                         // throughout this class.
                         if (DeleteEstConfirm != null && nEstValuKey > 1)
                         {
-                            string sDeleteMsg = "  Delete selected estimated valuation?";
-                            DeleteEstConfirm.Text = sDeleteMsg;
+                            DeleteEstConfirm.Text = "  Delete selected estimated valuation?";
                         }
                     }
                 }
